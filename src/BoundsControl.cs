@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class BoundsControl : MonoBehaviour
+{
+	private GameManager _manager;
+
+	private float FlashTime;
+
+	private float maxTime = 2f;
+
+	private void Start()
+	{
+		_manager = Object.FindObjectOfType<GameManager>();
+	}
+
+	/// <summary>
+	/// The warning child blinks over a 2-second cycle: shown in the second half, hidden in the
+	/// first.
+	/// </summary>
+	private void Update()
+	{
+		if (_manager.BoundsCheck())
+		{
+			if (FlashTime > maxTime * 0.5f)
+			{
+				base.transform.GetChild(0).gameObject.SetActive(true);
+			}
+			else
+			{
+				base.transform.GetChild(0).gameObject.SetActive(false);
+			}
+		}
+		else if (base.transform.GetChild(0).gameObject.activeSelf)
+		{
+			base.transform.GetChild(0).gameObject.SetActive(false);
+		}
+		// The timer keeps running when not out of bounds, so the blink phase carries on.
+		FlashTime += Time.deltaTime;
+		if (FlashTime > maxTime)
+		{
+			FlashTime = 0f;
+		}
+	}
+}

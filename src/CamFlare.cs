@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class CamFlare : MonoBehaviour
+{
+	private MeshRenderer _meshRenderer;
+
+	private Vector3 _origScale = Vector3.one;
+
+	private float scaleFacter;
+
+	private float flashSpeed = 5f;
+
+	private void Start()
+	{
+		_meshRenderer = GetComponent<MeshRenderer>();
+		_origScale = base.transform.localScale;
+	}
+
+	private void Update()
+	{
+		Vector3 vector = Camera.main.transform.position - base.transform.position;
+		// Player-layer colliders are ignored, so the plane itself does not hide the flare.
+		int mask = ~(1 << LayerMask.NameToLayer("Player"));
+		bool flag = !Physics.Raycast(base.transform.position, vector.normalized, vector.magnitude, mask);
+		Vector3 vector2 = vector;
+		if (base.transform.parent != null)
+		{
+			vector2 = base.transform.parent.forward;
+		}
+		// With a parent, the flare is hidden when the camera is behind the parent's forward
+		// direction.
+		if (Vector3.Dot(vector2, vector) < 0f)
+		{
+			flag = false;
+		}
+		if (flag)
+		{
+			scaleFacter += Time.deltaTime * flashSpeed;
+			_meshRenderer.enabled = true;
+		}
+		else
+		{
+			// The flare shrinks before the renderer is turned off, so it fades rather than
+			// vanishing.
+			scaleFacter -= Time.deltaTime * flashSpeed;
+			if (scaleFacter < 0.1f)
+			{
+				_meshRenderer.enabled = false;
+			}
+		}
+		scaleFacter = Mathf.Clamp01(scaleFacter);
+		base.transform.localScale = _origScale * scaleFacter;
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class FaceCamera : MonoBehaviour
+{
+	public bool RTUpdate;
+
+	/// <summary>
+	/// Faces the camera once on enable; RTUpdate keeps it facing every frame.
+	/// </summary>
+	private void OnEnable()
+	{
+		Vector3 vector = base.transform.position - Camera.main.transform.position;
+		base.transform.rotation = Quaternion.LookRotation(vector.normalized, Vector3.up);
+	}
+
+	private void Update()
+	{
+		if (RTUpdate)
+		{
+			Vector3 vector = base.transform.position - Camera.main.transform.position;
+			base.transform.rotation = Quaternion.LookRotation(vector.normalized, Vector3.up);
+		}
+	}
+}

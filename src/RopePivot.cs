@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RopePivot : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+	
+	void Update () 
+	{
+	}
+}
