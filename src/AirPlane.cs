@@ -74,8 +74,8 @@ public class AirPlane : MonoBehaviour
 		component.AddForce(force4);
 		Vector3 force5 = -0.8f * base.transform.right * Vector3.Dot(component.velocity, base.transform.right);
 		component.AddForceAtPosition(force5, base.transform.position + base.transform.up);
-		component.AddTorque((0f - component.angularVelocity) * 1.75f);
-		component.AddForce((0f - component.velocity) * 0.0001f);
+		component.AddTorque((-component.angularVelocity) * 1.75f);
+		component.AddForce((-component.velocity) * 0.0001f);
 		// Damping on top of the torque above keeps spin from building up frame to frame.
 		component.angularVelocity *= 0.95f;
 	}

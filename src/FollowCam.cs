@@ -130,15 +130,17 @@ public class FollowCam : MonoBehaviour
 	{
 		// Running the follow step in physics ticks too keeps the camera in step with the rigidbody
 		// between rendered frames.
-		LateUpdate();
 		hasFixedUpdate = true;
+		LateUpdate();
 	}
 	// Update is called once per frame
 	void LateUpdate()
     {
+		// Fire4 is read in the frame's own LateUpdate only, so a physics tick cannot cycle twice.
+		bool inFixedUpdate = hasFixedUpdate;
 		hasFixedUpdate = false;
 
-		if (Input.GetButtonDown("Fire4"))
+		if (!inFixedUpdate && Input.GetButtonDown("Fire4"))
 		{
 			CycleCameraMode();
 

@@ -248,7 +248,7 @@ public class GameManager : MonoBehaviour
 	public Grading GetGrade()
 	{
 		RingManager rings = FindObjectOfType<RingManager>();
-		if (rings._type == RingManager.RingType.Timated)
+		if (rings._type == RingManager.ScoreType.Time)
 		{
 			return GetGrade(GetPlayTime());
 		}
