@@ -72,6 +72,11 @@ namespace UnityEngine
 			go.transform.root.gameObject.keep = true;
 		}
 
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return Engine.Live<T>().ToArray();
+		}
+
 		/// <summary>
 		/// A component of T or a subclass on an active GameObject, else null.
 		/// </summary>
