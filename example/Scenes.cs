@@ -299,7 +299,7 @@ public static class Scenes
 		else if (parasail)
 		{
 			go.transform.position = new Vector3(0, 20, -30);
-			Body(go, 0.5f);
+			Body(go, 0.5f).mass = 0.2f;
 			Parasaler sailer = go.AddComponent<Parasaler>();
 			sailer.Rig = Hidden(Art("Chute", go.transform, new Vector3(0, 3, 0)));
 			Clips(sailer.Rig, "LandChute");
@@ -417,7 +417,7 @@ public static class Scenes
 		bool points = kind.StartsWith("Skydive") || freeFlight;
 
 		Box("Ground", parasail ? "Water" : "Default", Vector3.zero, new Vector3(20000, 2, 20000));
-		Vector3 zone = new Vector3(0, 0, kind.StartsWith("Skydive") && !parasail ? 350 : 800);
+		Vector3 zone = new Vector3(0, 0, parasail ? 200 : (kind.StartsWith("Skydive") ? 350 : 800));
 		Box("LandingZone", "LandingZone", zone + new Vector3(0, 0.1f, 0), new Vector3(60, 2, 60));
 		LandingZone landing = Obj("Landing", null, zone).AddComponent<LandingZone>();
 		GameObject player = MakeVehicle(level, parasail);
@@ -438,7 +438,7 @@ public static class Scenes
 		rings._type = points ? RingManager.ScoreType.Points : RingManager.ScoreType.Time;
 		if (parasail)
 		{
-			Rings(rings, new[] { new Vector3(0, 20, 200), new Vector3(0, 25, 400), new Vector3(0, 20, 600) });
+			Rings(rings, new[] { new Vector3(0, 32, 100), new Vector3(0, 32, 200), new Vector3(0, 32, 300) });
 		}
 		else if (points && !freeFlight)
 		{
@@ -485,7 +485,7 @@ public static class Scenes
 		path.ObjectToMove = boat.transform;
 		path.speed = 0.3f;
 		path.EndLevelOnSplineLoop = true;
-		foreach (Vector3 node in new[] { new Vector3(0, 1, 700), new Vector3(300, 1, 900), new Vector3(300, 1, -100), new Vector3(0, 1, 0) })
+		foreach (Vector3 node in new[] { new Vector3(0, 1, 400), new Vector3(200, 1, 500), new Vector3(200, 1, -50), new Vector3(0, 1, 0) })
 		{
 			Obj("Node", path.transform, node);
 		}

@@ -1,0 +1,152 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs J21 to J25: the vehicles fly on the stand-in's physics, with controller input.
+/// </summary>
+public class VehicleTests
+{
+	static GameObject Play(string level)
+	{
+		Host.Start(level);
+		Host.Run("55", "1 Fire1", "1");
+		return Host.Find<Vehicle>().gameObject;
+	}
+
+	static bool Crashed()
+	{
+		Host.Run("40");
+		return Host.Find<SoundEffectManager>()._Crash.isPlaying && Host.Shows("Crashed!");
+	}
+
+	/// <summary>
+	/// Places the vehicle at a height and tilt, falling at the given speed, and lets it drop.
+	/// </summary>
+	static bool CrashesFrom(string level, float height, float roll, float fall = 0)
+	{
+		GameObject vehicle = Play(level);
+		vehicle.transform.position = new Vector3(0, height, 0);
+		vehicle.transform.rotation = Quaternion.Euler(0, 0, roll);
+		vehicle.GetComponent<Rigidbody>().velocity = new Vector3(0, -fall, 0);
+		Host.Run("150");
+		return Crashed();
+	}
+
+	[Fact]
+	public void MicroPlaneTakesOffAndClimbsOnTheStick()
+	{
+		GameObject plane = Play("Micro1A");
+		Host.Run("400 Fire1");
+		Assert.True(plane.GetComponent<Rigidbody>().velocity.z > 20);
+		Assert.True(plane.transform.position.y > 2.5f);
+		Host.Run("75 Fire1 Vertical=-0.5");
+		Assert.True(plane.transform.forward.y > 0.3f);
+		Assert.True(plane.transform.position.y > 10);
+		Assert.False(Host.Find<GameManager>().IsGameFinished());
+	}
+
+	[Fact]
+	public void MicroPlaneFailsOnImpactTiltOrBelowHeightOne()
+	{
+		Assert.False(CrashesFrom("Micro1A", 2.5f, 0));
+		Assert.True(CrashesFrom("Micro1A", 3, 0, 30));
+		Assert.True(CrashesFrom("Micro1A", 2.05f, 80));
+		Assert.True(CrashesFrom("Micro1A", 0.5f, 0));
+	}
+
+	[Fact]
+	public void ChopperLiftsTurnsTiltsAndLevelsItself()
+	{
+		GameObject chopper = Play("Chopper1A");
+		Host.Run("60 Vertical2=-1");
+		Assert.True(chopper.transform.position.y > 4);
+		Host.Run("20 Vertical2=-0.3 Horizontal2=1");
+		Assert.True(Mathf.Abs(chopper.transform.forward.x) > 0.1f);
+		Host.Run("20 Vertical2=-0.3 Vertical=1");
+		Assert.True(chopper.transform.forward.y < -0.1f);
+		Host.Run("20 Vertical2=-0.3 Horizontal=1");
+		Assert.True(Mathf.Abs(chopper.transform.right.y) > 0.1f);
+		Host.Run("150 Vertical2=-0.3");
+		Assert.True(chopper.transform.up.y > 0.98f);
+		Assert.False(Host.Find<GameManager>().IsGameFinished());
+	}
+
+	[Fact]
+	public void ChopperFailsOnTiltOrBelowHeightOne()
+	{
+		Assert.False(CrashesFrom("Chopper1A", 3, 0));
+		Assert.True(CrashesFrom("Chopper1A", 3, 0, 30));
+		Assert.True(CrashesFrom("Chopper1A", 2.05f, 80));
+		Assert.True(CrashesFrom("Chopper1A", 0.5f, 0));
+	}
+
+	[Fact]
+	public void SkydiverJumpsOpensTheChuteAndLandsInTheZone()
+	{
+		GameObject diver = Play("Skydive1A");
+		Vector3 door = diver.transform.position;
+		Host.Run("50");
+		Assert.Equal(door.y, diver.transform.position.y);
+		Host.Run("1 Fire1", "199");
+		Assert.True(diver.transform.position.y < 250);
+		Host.Run("1 Fire1");
+		Assert.True(diver.GetComponent<Skydiver>().Rig.activeSelf);
+		Host.Run("200");
+		Assert.True(diver.GetComponent<Rigidbody>().velocity.y > -10);
+		Host.Run("1500", "250");
+		Assert.True(Host.Shows("A\n@@@\n ( 5/5 rings )"));
+
+		// With the chute opened at once, the glide ends past the zone.
+		Play("Skydive1A");
+		Host.Run("1 Fire1", "10", "1 Fire1", "2500");
+		Assert.True(Crashed());
+	}
+
+	[Fact]
+	public void ParasailIsTowedByTheBoatAndLandsOrEndsWithTheLoop()
+	{
+		GameObject sailer = Play("Skydive1B");
+		SplineFollower path = Host.Find<SplineFollower>();
+		Assert.False(path.enabled);
+		Host.Run("1 Fire1");
+		Assert.True(path.enabled);
+		Assert.True(sailer.GetComponent<Parasaler>().Rig.activeSelf);
+		Host.Run("450");
+		Assert.True(sailer.transform.position.y > 25);
+		RopeSystem rope = Host.Find<RopeSystem>();
+		Vector3 middle = (rope.Obj1.position + rope.Obj2.position) * 0.5f;
+		Assert.Equal(middle.y - 7, rope.Node[2].position.y, 3);
+		Assert.True((path.ObjectToMove.position - sailer.transform.position).magnitude < 75);
+		Assert.True(sailer.transform.position.z > 100);
+		Host.Run("50", "200 Vertical=1", "300");
+		Assert.True(Host.Shows("D\n \n ( 1/7 rings )"));
+
+		sailer = Play("Skydive1B");
+		Host.Run("1 Fire1", "4000");
+		Assert.True(Host.Find<GameManager>().IsGameFinished());
+		Assert.True(sailer.transform.position.y > 10);
+		Assert.False(Host.Shows("Crashed!"));
+	}
+
+	[Fact]
+	public void AIPlaneClimbsThenChasesItsTarget()
+	{
+		GameObject player = Play("Micro1B");
+		Transform ai = Host.Find<AirPlane>().transform;
+		float climbed = 0;
+		for (int i = 0; i < 20 && climbed < 50; i++)
+		{
+			Host.Run("50");
+			climbed = Mathf.Max(climbed, ai.position.y);
+		}
+		Assert.True(climbed >= 50);
+		float far = (ai.position - player.transform.position).magnitude;
+		float near = far;
+		for (int i = 0; i < 20; i++)
+		{
+			Host.Run("50");
+			near = Mathf.Min(near, (ai.position - player.transform.position).magnitude);
+		}
+		Assert.True(near < far / 3);
+	}
+}
