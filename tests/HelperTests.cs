@@ -8,13 +8,6 @@ using Xunit;
 /// </summary>
 public class HelperTests
 {
-	static GameObject Play(string level)
-	{
-		Host.Start(level);
-		Host.Run("55", "1 Fire1", "1");
-		return Host.Find<Vehicle>().gameObject;
-	}
-
 	static float Facing(Transform t, Vector3 target)
 	{
 		return Vector3.Angle(t.forward, target - t.position);
@@ -28,7 +21,7 @@ public class HelperTests
 		Transform title = Host.Find<AutoBounce>().transform;
 		Assert.True(Quaternion.Angle(title.rotation, Quaternion.AngleAxis(10 * Mathf.Sin(Time.time), Vector3.up)) < 0.01f);
 
-		GameObject plane = Play("Micro1A");
+		GameObject plane = Host.Play("Micro1A");
 		Transform cam = Camera.main.transform;
 		Assert.True(Facing(Host.Find<LookAtCam>().transform, Host.Find<FollowCam>().transform.position) < 0.5f);
 		Assert.True(Quaternion.Angle(Host.Find<MatchCameraOri>().transform.rotation, cam.rotation) < 0.01f);
@@ -58,7 +51,7 @@ public class HelperTests
 	[Fact]
 	public void FlareShowsInViewAndShrinksAwayWhenBlocked()
 	{
-		Play("Micro1A");
+		Host.Play("Micro1A");
 		CamFlare flare = Host.Find<CamFlare>();
 		Host.Run("20");
 		Assert.True(flare.GetComponent<MeshRenderer>().enabled);
@@ -83,7 +76,7 @@ public class HelperTests
 	[Fact]
 	public void WindFollowsCameraSpeedAndPausesWithTheGame()
 	{
-		Play("Micro1A");
+		Host.Play("Micro1A");
 		AudioSource wind = Host.Find<CameraWindSound>().GetComponent<AudioSource>();
 		Host.Run("100");
 		Assert.True(wind.volume < 0.01f);
@@ -128,7 +121,7 @@ public class HelperTests
 	[Fact]
 	public void DepthCameraCopiesEachFrameThroughItsMaterial()
 	{
-		Play("Micro1A");
+		Host.Play("Micro1A");
 		Camera cam = Host.Find<EarlyDepthCamera>().GetComponent<Camera>();
 		Assert.True((cam.depthTextureMode & DepthTextureMode.DepthNormals) != 0);
 		cam.targetTexture = new RenderTexture(8, 8, 24);

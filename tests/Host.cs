@@ -25,6 +25,16 @@ public static class Host
 		Program.Boot(scene, Prefs);
 	}
 
+	/// <summary>
+	/// Loads the level and plays until its intro is over; returns the vehicle.
+	/// </summary>
+	public static GameObject Play(string level)
+	{
+		Start(level);
+		Run("55", "1 Fire1", "1");
+		return Find<Vehicle>().gameObject;
+	}
+
 	public static void Run(params string[] lines)
 	{
 		foreach (string line in lines)

@@ -6,13 +6,6 @@ using Xunit;
 /// </summary>
 public class VehicleTests
 {
-	static GameObject Play(string level)
-	{
-		Host.Start(level);
-		Host.Run("55", "1 Fire1", "1");
-		return Host.Find<Vehicle>().gameObject;
-	}
-
 	static bool Crashed()
 	{
 		Host.Run("40");
@@ -24,7 +17,7 @@ public class VehicleTests
 	/// </summary>
 	static bool CrashesFrom(string level, float height, float roll, float fall = 0)
 	{
-		GameObject vehicle = Play(level);
+		GameObject vehicle = Host.Play(level);
 		vehicle.transform.position = new Vector3(0, height, 0);
 		vehicle.transform.rotation = Quaternion.Euler(0, 0, roll);
 		vehicle.GetComponent<Rigidbody>().velocity = new Vector3(0, -fall, 0);
@@ -35,7 +28,7 @@ public class VehicleTests
 	[Fact]
 	public void MicroPlaneTakesOffAndClimbsOnTheStick()
 	{
-		GameObject plane = Play("Micro1A");
+		GameObject plane = Host.Play("Micro1A");
 		Host.Run("400 Fire1");
 		Assert.True(plane.GetComponent<Rigidbody>().velocity.z > 20);
 		Assert.True(plane.transform.position.y > 2.5f);
@@ -57,7 +50,7 @@ public class VehicleTests
 	[Fact]
 	public void ChopperLiftsTurnsTiltsAndLevelsItself()
 	{
-		GameObject chopper = Play("Chopper1A");
+		GameObject chopper = Host.Play("Chopper1A");
 		Host.Run("60 Vertical2=-1");
 		Assert.True(chopper.transform.position.y > 4);
 		Host.Run("20 Vertical2=-0.3 Horizontal2=1");
@@ -83,7 +76,7 @@ public class VehicleTests
 	[Fact]
 	public void SkydiverJumpsOpensTheChuteAndLandsInTheZone()
 	{
-		GameObject diver = Play("Skydive1A");
+		GameObject diver = Host.Play("Skydive1A");
 		Vector3 door = diver.transform.position;
 		Host.Run("50");
 		Assert.Equal(door.y, diver.transform.position.y);
@@ -97,7 +90,7 @@ public class VehicleTests
 		Assert.True(Host.Shows("A\n@@@\n ( 5/5 rings )"));
 
 		// With the chute opened at once, the glide ends past the zone.
-		Play("Skydive1A");
+		Host.Play("Skydive1A");
 		Host.Run("1 Fire1", "10", "1 Fire1", "2500");
 		Assert.True(Crashed());
 	}
@@ -105,7 +98,7 @@ public class VehicleTests
 	[Fact]
 	public void ParasailIsTowedByTheBoatAndLandsOrEndsWithTheLoop()
 	{
-		GameObject sailer = Play("Skydive1B");
+		GameObject sailer = Host.Play("Skydive1B");
 		SplineFollower path = Host.Find<SplineFollower>();
 		Assert.False(path.enabled);
 		Host.Run("1 Fire1");
@@ -121,7 +114,7 @@ public class VehicleTests
 		Host.Run("50", "200 Vertical=1", "300");
 		Assert.True(Host.Shows("D\n \n ( 1/7 rings )"));
 
-		sailer = Play("Skydive1B");
+		sailer = Host.Play("Skydive1B");
 		Host.Run("1 Fire1", "4000");
 		Assert.True(Host.Find<GameManager>().IsGameFinished());
 		Assert.True(sailer.transform.position.y > 10);
@@ -131,7 +124,7 @@ public class VehicleTests
 	[Fact]
 	public void AIPlaneClimbsThenChasesItsTarget()
 	{
-		GameObject player = Play("Micro1B");
+		GameObject player = Host.Play("Micro1B");
 		Transform ai = Host.Find<AirPlane>().transform;
 		float climbed = 0;
 		for (int i = 0; i < 20 && climbed < 50; i++)
