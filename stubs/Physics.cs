@@ -68,9 +68,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
-		public Vector3 normal;
-		public Collider collider;
 	}
 
 	public struct ContactPoint
@@ -83,7 +80,6 @@ namespace UnityEngine
 	{
 		public Vector3 impulse;
 		public ContactPoint[] contacts;
-		public Collider collider;
 	}
 
 	public class Rigidbody : Component
@@ -91,8 +87,6 @@ namespace UnityEngine
 		public float mass = 1;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public bool useGravity = true;
-		public bool isKinematic;
 
 		/// <summary>
 		/// The stand-in's own: the inertia about the body's axes, and the radius of the sphere that
@@ -138,17 +132,14 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (!isKinematic)
-			{
-				velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
-				Quaternion rot = transform.rotation;
-				Vector3 local = Quaternion.Inverse(rot) * torque;
-				angularVelocity += rot * new Vector3(local.x / inertiaTensor.x, local.y / inertiaTensor.y, local.z / inertiaTensor.z) * dt;
-				transform.position += velocity * dt;
-				Vector3 w = angularVelocity * (0.5f * dt);
-				Quaternion spin = new Quaternion(w.x, w.y, w.z, 0) * rot;
-				transform.rotation = new Quaternion(rot.x + spin.x, rot.y + spin.y, rot.z + spin.z, rot.w + spin.w).normalized;
-			}
+			velocity += (force / mass + Physics.gravity) * dt;
+			Quaternion rot = transform.rotation;
+			Vector3 local = Quaternion.Inverse(rot) * torque;
+			angularVelocity += rot * new Vector3(local.x / inertiaTensor.x, local.y / inertiaTensor.y, local.z / inertiaTensor.z) * dt;
+			transform.position += velocity * dt;
+			Vector3 w = angularVelocity * (0.5f * dt);
+			Quaternion spin = new Quaternion(w.x, w.y, w.z, 0) * rot;
+			transform.rotation = new Quaternion(rot.x + spin.x, rot.y + spin.y, rot.z + spin.z, rot.w + spin.w).normalized;
 			force = Vector3.zero;
 			torque = Vector3.zero;
 		}
@@ -156,7 +147,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		static List<BoxCollider> Boxes(int layerMask)
 		{
@@ -206,7 +197,7 @@ namespace UnityEngine
 						body.velocity -= into * n;
 						impulse = -into * body.mass * n;
 					}
-					Collision hit = new Collision { impulse = impulse, collider = box, contacts = new[] { new ContactPoint { point = body.transform.position - n * body.radius, normal = n } } };
+					Collision hit = new Collision { impulse = impulse, contacts = new[] { new ContactPoint { point = body.transform.position - n * body.radius, normal = n } } };
 					if (body.touching.Add(box))
 					{
 						foreach (Component comp in body.gameObject.components.ToArray())
@@ -269,7 +260,6 @@ namespace UnityEngine
 				Vector3 max = box.Max(radius);
 				float near = 0;
 				float far = float.MaxValue;
-				Vector3 normal = Vector3.zero;
 				bool inside = true;
 				bool miss = false;
 				for (int axis = 0; axis < 3 && !miss; axis++)
@@ -290,14 +280,7 @@ namespace UnityEngine
 					{
 						(t1, t2) = (t2, t1);
 					}
-					if (t1 > near)
-					{
-						near = t1;
-						normal = Vector3.zero;
-						if (axis == 0) normal.x = -Math.Sign(v);
-						if (axis == 1) normal.y = -Math.Sign(v);
-						if (axis == 2) normal.z = -Math.Sign(v);
-					}
+					near = Math.Max(near, t1);
 					far = Math.Min(far, t2);
 					miss = near > far;
 				}
@@ -305,7 +288,7 @@ namespace UnityEngine
 				{
 					best = near;
 					found = true;
-					hit = new RaycastHit { distance = near, point = origin + d * near - normal * radius, normal = normal, collider = box };
+					hit = new RaycastHit { distance = near };
 				}
 			}
 			return found;

@@ -35,9 +35,7 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string property, float value) { floats[property] = value; }
-		public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0; }
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public Color GetColor(string property) { return colors.TryGetValue(property, out Color v) ? v : new Color(0, 0, 0, 0); }
 	}
 
 	public class Renderer : Component
@@ -145,7 +143,6 @@ namespace UnityEngine
 		}
 
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, pixels.Length); }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 

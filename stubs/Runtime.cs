@@ -204,7 +204,7 @@ namespace UnityEngine
 		public float weight;
 		public AnimationBlendMode blendMode;
 		public bool enabled;
-		public readonly List<Transform> mixingTransforms = new List<Transform>();
+		readonly List<Transform> mixingTransforms = new List<Transform>();
 
 		public float normalizedTime
 		{

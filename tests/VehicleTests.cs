@@ -19,7 +19,7 @@ public class VehicleTests
 	{
 		GameObject vehicle = Host.Play(level);
 		vehicle.transform.position = new Vector3(0, height, 0);
-		vehicle.transform.rotation = Quaternion.Euler(0, 0, roll);
+		vehicle.transform.rotation = Quaternion.Euler(new Vector3(0, 0, roll));
 		vehicle.GetComponent<Rigidbody>().velocity = new Vector3(0, -fall, 0);
 		Host.Run("150");
 		return Crashed();
@@ -130,7 +130,7 @@ public class VehicleTests
 		for (int i = 0; i < 20 && climbed < 50; i++)
 		{
 			Host.Run("50");
-			climbed = Mathf.Max(climbed, ai.position.y);
+			climbed = System.Math.Max(climbed, ai.position.y);
 		}
 		Assert.True(climbed >= 50);
 		float far = (ai.position - player.transform.position).magnitude;
@@ -138,7 +138,7 @@ public class VehicleTests
 		for (int i = 0; i < 20; i++)
 		{
 			Host.Run("50");
-			near = Mathf.Min(near, (ai.position - player.transform.position).magnitude);
+			near = System.Math.Min(near, (ai.position - player.transform.position).magnitude);
 		}
 		Assert.True(near < far / 3);
 	}
