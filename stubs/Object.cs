@@ -465,9 +465,18 @@ namespace UnityEngine
 			return method;
 		}
 
-		internal static bool Has(MonoBehaviour mb, string message)
+		/// <summary>
+		/// Sends a message to every enabled behaviour on one object.
+		/// </summary>
+		internal static void SendToObject(GameObject go, string message, params object[] args)
 		{
-			return Find(mb.GetType(), message) != null;
+			foreach (Component c in go.components.ToArray())
+			{
+				if (c is MonoBehaviour mb && mb.enabled)
+				{
+					Send(mb, message, args);
+				}
+			}
 		}
 
 		internal static void Send(MonoBehaviour mb, string message, params object[] args)
@@ -590,17 +599,8 @@ namespace UnityEngine
 				}
 				RenderTexture source = cam.Render();
 				RenderTexture destination = cam.targetTexture ? cam.targetTexture : new RenderTexture(source.width, source.height, 24);
-				foreach (MonoBehaviour mb in cam.gameObject.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c))
-				{
-					if (mb.started && mb.enabled)
-					{
-						Send(mb, "OnPreRender");
-						if (Has(mb, "OnRenderImage"))
-						{
-							Send(mb, "OnRenderImage", source, destination);
-						}
-					}
-				}
+				SendToObject(cam.gameObject, "OnPreRender");
+				SendToObject(cam.gameObject, "OnRenderImage", source, destination);
 			}
 		}
 	}

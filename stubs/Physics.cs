@@ -200,25 +200,13 @@ namespace UnityEngine
 					Collision hit = new Collision { impulse = impulse, contacts = new[] { new ContactPoint { point = body.transform.position - n * body.radius, normal = n } } };
 					if (body.touching.Add(box))
 					{
-						foreach (Component comp in body.gameObject.components.ToArray())
-						{
-							if (comp is MonoBehaviour mb && mb.enabled)
-							{
-								Engine.Send(mb, "OnCollisionEnter", hit);
-							}
-						}
+						Engine.SendToObject(body.gameObject, "OnCollisionEnter", hit);
 					}
 					hits.Add(hit);
 				}
 				foreach (Collision hit in hits)
 				{
-					foreach (Component comp in body.gameObject.components.ToArray())
-					{
-						if (comp is MonoBehaviour mb && mb.enabled)
-						{
-							Engine.Send(mb, "OnCollisionStay", hit);
-						}
-					}
+					Engine.SendToObject(body.gameObject, "OnCollisionStay", hit);
 				}
 			}
 		}
