@@ -29,11 +29,16 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Progress is kept in prefsFile; sky captures go under Application.dataPath/Tex/Skys.
+	/// Progress is kept in prefsFile; sky captures go under Application.dataPath/Tex/Skys. A scene
+	/// other than Startup starts from the progress that Startup would have loaded.
 	/// </summary>
 	public static void Boot(string scene, string prefsFile)
 	{
 		PlayerPrefs.path = prefsFile;
+		if (scene != "Startup")
+		{
+			GameManager.LoadSaveData();
+		}
 		Directory.CreateDirectory(Path.Combine(Application.dataPath, "Tex", "Skys"));
 		Scenes.Register();
 		SceneManager.LoadScene(scene);

@@ -201,6 +201,9 @@ public class FrontEndTests
 		Assert.Equal(0, GameManager._Music);
 		Host.Run("1");
 		Assert.False(MusicPlayer.sMusicPlayer.GetComponent<AudioSource>().isPlaying);
+
+		Host.Start("Micro1A", Host.Prefs);
+		Assert.Equal(81, GameManager.GetTotalPoints());
 	}
 
 	[Fact]
@@ -208,7 +211,6 @@ public class FrontEndTests
 	{
 		string prefs = SavedPrefs("Score0=3 Score1=1 Score2=3 Score3=3 Score4=3 Score5=3 Score6=3 PrevUnlockedL1=1");
 		Host.Start("MainMenu", prefs);
-		GameManager.LoadSaveData();
 		Host.Run("1");
 		UnlockSystem locks = Host.Find<UnlockSystem>();
 		Assert.False(locks.Lock1.activeSelf);
@@ -218,7 +220,6 @@ public class FrontEndTests
 		Assert.Equal("Win 35 Wings\nto unlock", locks.Text2.text);
 
 		Host.Start("World1", prefs);
-		GameManager.LoadSaveData();
 		Host.Run("1");
 		WingSystem[] wings = Object.FindObjectsOfType<WingSystem>();
 		Assert.True(wings[0].Wing3.activeSelf);
@@ -231,7 +232,6 @@ public class FrontEndTests
 	public void NewlyCrossedThresholdsAreAnnounced()
 	{
 		Host.Start("MainMenu", SavedPrefs("Score0=3 Score1=3 Score2=3 Score3=3 Score4=3"));
-		GameManager.LoadSaveData();
 		Host.Run("2");
 		Assert.Equal("UnlockScreen", Host.Scene);
 		Assert.True(Host.Shows("Snowy Peak"));
@@ -244,7 +244,6 @@ public class FrontEndTests
 			all += " Score" + i + "=3";
 		}
 		Host.Start("MainMenu", SavedPrefs("PrevUnlockedL1=1 PrevUnlockedL2=1 PrevUnlockedL3=1" + all));
-		GameManager.LoadSaveData();
 		Host.Run("2");
 		Assert.Equal("Credits", Host.Scene);
 	}
