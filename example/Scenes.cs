@@ -395,6 +395,39 @@ public static class Scenes
 		Menu(screen, items);
 	}
 
+	/// <summary>
+	/// The boat's start and the nodes of its looping path.
+	/// </summary>
+	static readonly Vector3[] BoatPath = { new Vector3(0, 1, 20), new Vector3(0, 1, 400), new Vector3(200, 1, 500), new Vector3(200, 1, -50), new Vector3(0, 1, 0) };
+
+	/// <summary>
+	/// count points spread evenly along a line through the given corners, raised by lift: each in
+	/// the middle of its share of the line.
+	/// </summary>
+	static Vector3[] Along(int count, Vector3 lift, params Vector3[] corners)
+	{
+		float length = 0;
+		for (int i = 1; i < corners.Length; i++)
+		{
+			length += (corners[i] - corners[i - 1]).magnitude;
+		}
+		Vector3[] points = new Vector3[count];
+		int leg = 1;
+		float along = length * 0.5f / count;
+		for (int i = 0; i < count; i++)
+		{
+			float legLength;
+			while (along > (legLength = (corners[leg] - corners[leg - 1]).magnitude))
+			{
+				along -= legLength;
+				leg++;
+			}
+			points[i] = Vector3.Lerp(corners[leg - 1], corners[leg], along / legLength) + lift;
+			along += length / count;
+		}
+		return points;
+	}
+
 	static void Rings(RingManager manager, Vector3[] positions)
 	{
 		foreach (Vector3 position in positions)
@@ -405,10 +438,11 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A level: ground, landing zone, vehicle, camera rig, rings, sounds and the managers. Micro and
-	/// chopper levels fly a ring course in order against the clock; skydive levels collect free
-	/// rings on the way down; Skydive1B is the parasail behind the boat; Micro1B has an AI plane
-	/// chasing the player.
+	/// A level: ground, landing zone, a hill beyond it, vehicle, camera rig, rings, sounds and the
+	/// managers. Micro and chopper levels fly a ring course in order against the clock; skydive
+	/// levels collect free rings on the way down, as many as the level's target; Skydive1B is the
+	/// parasail behind the boat, with its rings along the tow; Micro1B has an AI plane chasing the
+	/// player.
 	/// </summary>
 	static void Level(GameManager.GameLevel level, bool freeFlight)
 	{
@@ -419,6 +453,8 @@ public static class Scenes
 		Box("Ground", parasail ? "Water" : "Default", Vector3.zero, new Vector3(20000, 2, 20000));
 		Vector3 zone = new Vector3(0, 0, parasail ? 200 : (kind.StartsWith("Skydive") ? 350 : 800));
 		Box("LandingZone", "LandingZone", zone + new Vector3(0, 0.1f, 0), new Vector3(60, 2, 60));
+		// Seen from the landing the hill hides the sun; from the start the sun shows above it.
+		Box("Hill", "Default", zone + new Vector3(0, 0, 400), new Vector3(200, 240, 100));
 		LandingZone landing = Obj("Landing", null, zone).AddComponent<LandingZone>();
 		GameObject player = MakeVehicle(level, parasail);
 
@@ -438,11 +474,12 @@ public static class Scenes
 		rings._type = points ? RingManager.ScoreType.Points : RingManager.ScoreType.Time;
 		if (parasail)
 		{
-			Rings(rings, new[] { new Vector3(0, 32, 100), new Vector3(0, 32, 200), new Vector3(0, 32, 300) });
+			Rings(rings, Along(manager.GetMaxPoints(), new Vector3(0, 31, 0), BoatPath));
 		}
 		else if (points && !freeFlight)
 		{
-			Rings(rings, new[] { new Vector3(0, 270, 7), new Vector3(0, 235, 11), new Vector3(0, 148, 100), new Vector3(0, 100, 184), new Vector3(0, 40, 290) });
+			// The diver's fall line: the door, the chute opening after 4 s of free fall, the glide.
+			Rings(rings, Along(manager.GetMaxPoints(), Vector3.zero, new Vector3(0, 300, 0), new Vector3(0, 220, 12), new Vector3(0, 170, 40), new Vector3(0, 150, 90), zone));
 		}
 		else if (!freeFlight)
 		{
@@ -478,16 +515,16 @@ public static class Scenes
 	/// </summary>
 	static void Boat(GameObject player)
 	{
-		GameObject boat = Art("Boat", null, new Vector3(0, 1, 20));
+		GameObject boat = Art("Boat", null, BoatPath[0]);
 		GameObject pivot = Obj("RopePivot", boat.transform, new Vector3(0, 1, -2));
 		pivot.AddComponent<RopePivot>();
 		SplineFollower path = Obj("BoatPath", null, Vector3.zero).AddComponent<SplineFollower>();
 		path.ObjectToMove = boat.transform;
 		path.speed = 0.3f;
 		path.EndLevelOnSplineLoop = true;
-		foreach (Vector3 node in new[] { new Vector3(0, 1, 400), new Vector3(200, 1, 500), new Vector3(200, 1, -50), new Vector3(0, 1, 0) })
+		for (int i = 1; i < BoatPath.Length; i++)
 		{
-			Obj("Node", path.transform, node);
+			Obj("Node", path.transform, BoatPath[i]);
 		}
 		Parasaler sailer = player.GetComponent<Parasaler>();
 		sailer._SplineSystem = path;

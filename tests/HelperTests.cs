@@ -51,21 +51,20 @@ public class HelperTests
 	[Fact]
 	public void FlareShowsInViewAndShrinksAwayWhenBlocked()
 	{
-		Host.Play("Micro1A");
+		GameObject plane = Host.Play("Micro1A");
 		CamFlare flare = Host.Find<CamFlare>();
 		Host.Run("20");
 		Assert.True(flare.GetComponent<MeshRenderer>().enabled);
 		Assert.Equal(1, flare.transform.localScale.x);
 
-		GameObject wall = new GameObject("Wall");
-		wall.transform.position = Camera.main.transform.position + new Vector3(0, 0, 5);
-		wall.AddComponent<BoxCollider>().size = new Vector3(50, 50, 1);
+		// At the landing zone the hill beyond it stands between the camera and the sun.
+		plane.transform.position = new Vector3(0, 2, 800);
 		Host.Run("3");
 		Assert.True(flare.GetComponent<MeshRenderer>().enabled);
 		Host.Run("20");
 		Assert.False(flare.GetComponent<MeshRenderer>().enabled);
 
-		Object.Destroy(wall);
+		plane.transform.position = new Vector3(0, 2, 0);
 		Host.Run("20");
 		Assert.True(flare.GetComponent<MeshRenderer>().enabled);
 		flare.transform.parent.rotation = Quaternion.LookRotation(Vector3.forward);

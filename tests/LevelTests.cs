@@ -96,13 +96,13 @@ public class LevelTests
 	[Fact]
 	public void FreeRingsAreCollectedNearTheDiver()
 	{
-		Play(2);
-		Host.Run("1 Fire1", "60");
-		Assert.Equal(0, Host.Find<RingManager>().GetNumRingsCollected());
-		Host.Run("140");
-		Assert.Equal(2, Host.Find<RingManager>().GetNumRingsCollected());
+		Host.Play("Skydive1C");
+		Host.Run("1 Fire1", "100");
+		Assert.Equal(1, Host.Find<RingManager>().GetNumRingsCollected());
 		Assert.True(Host.Find<SoundEffectManager>()._Collect.isPlaying);
-		Assert.True(Host.Shows("D\n \n ( 2/5 rings )"));
+		Assert.True(Host.Shows("D\n \n ( 1/10 rings )"));
+		Host.Run("100", "1 Fire1", "1500", "250");
+		Assert.True(Host.Shows("A\n@@@\n ( 10/10 rings )"));
 	}
 
 	[Fact]
