@@ -27,7 +27,7 @@ public class AirPlane : MonoBehaviour
 		_AI = GetComponent<PlaneAI>();
 	}
 
-	private void Update()
+	private void FixedUpdate()
 	{
 		_Controls.Update();
 		// When a PlaneAI is attached, its input overrides the stick values read just above.
@@ -76,7 +76,7 @@ public class AirPlane : MonoBehaviour
 		component.AddForceAtPosition(force5, base.transform.position + base.transform.up);
 		component.AddTorque((-component.angularVelocity) * 1.75f);
 		component.AddForce((-component.velocity) * 0.0001f);
-		// Damping on top of the torque above keeps spin from building up frame to frame.
+		// Damping on top of the torque above keeps spin from building up step to step.
 		component.angularVelocity *= 0.95f;
 	}
 

@@ -121,9 +121,29 @@ public class VehicleTests
 		Assert.False(Host.Shows("Crashed!"));
 	}
 
+	/// <summary>
+	/// The AI plane's speed after 2 s of its take-off, with physics steps of the given length.
+	/// </summary>
+	static float AISpeed(float step)
+	{
+		Host.Play("Micro1B");
+		Time.fixedDeltaTime = step;
+		try
+		{
+			Host.Run("100");
+		}
+		finally
+		{
+			Time.fixedDeltaTime = 0.02f;
+		}
+		return Host.Find<AirPlane>().GetComponent<Rigidbody>().velocity.magnitude;
+	}
+
 	[Fact]
 	public void AIPlaneClimbsThenChasesItsTarget()
 	{
+		Assert.InRange(AISpeed(0.01f) / AISpeed(0.02f), 0.9f, 1.1f);
+
 		GameObject player = Host.Play("Micro1B");
 		Transform ai = Host.Find<AirPlane>().transform;
 		float climbed = 0;
