@@ -67,13 +67,9 @@ public class MicroPlane : Vehicle
 
 	void OnCollisionStay(Collision collisionInfo)
 	{
-		// Reset every frame in LateUpdate and set again only by physics steps that report contact.
+		// Cleared at the end of each FixedUpdate and set again only by physics steps that report
+		// contact.
 		OnGround = true;
-	}
-
-	void LateUpdate()
-	{
-		OnGround = false;
 	}
 
 	void FixedUpdate()
@@ -228,6 +224,7 @@ public class MicroPlane : Vehicle
 		{
 			_manager.EventFailed();
 		}
+		OnGround = false;
 	}
 
 	/// <summary>

@@ -29,6 +29,8 @@ public class VehicleTests
 	public void MicroPlaneTakesOffAndClimbsOnTheStick()
 	{
 		GameObject plane = Host.Play("Micro1A");
+		Host.Run("100 Fire1", "100");
+		Assert.True(plane.GetComponent<Rigidbody>().velocity.z < 3);
 		Host.Run("400 Fire1");
 		Assert.True(plane.GetComponent<Rigidbody>().velocity.z > 20);
 		Assert.True(plane.transform.position.y > 2.5f);
