@@ -9,6 +9,10 @@ public class Parasaler : Vehicle
 	public class Controls 
 	{
 		public bool button;
+		// A press that its frame ran no physics step for, kept by Update for the next step.
+		public bool pressed;
+		// Set once a physics step has taken this frame's press.
+		public bool taken;
 		public float X;
 		public float Y;
 		public float X2;
@@ -16,7 +20,11 @@ public class Parasaler : Vehicle
 
 		public void Update()
 		{
-			button = Input.GetButtonDown("Fire1");
+			// Fire1 counts once: in the first physics step of the frame it is pressed in, or in the
+			// next step where that frame runs none.
+			button = pressed || (Input.GetButtonDown("Fire1") && !taken);
+			taken |= button;
+			pressed = false;
 			// Vertical input is inverted and clamped to -1..1; it drives both the lift factor and
 			// the pitch torque.
 			Y =  Mathf.Clamp(-Input.GetAxis("Vertical"), -1, 1);
@@ -69,6 +77,13 @@ public class Parasaler : Vehicle
 	public Transform boat;
 	
 	bool OnGround=false;
+	void Update()
+	{
+		// A press that no physics step took in this frame waits for the next step; not while paused.
+		_Controls.pressed |= Input.GetButtonDown("Fire1") && !_Controls.taken && Time.deltaTime > 0;
+		_Controls.taken = false;
+	}
+
 	void FixedUpdate()
 	{	
 		// A timeScale below 0.1 means the pause menu has frozen time, so no forces are applied.

@@ -15,6 +15,10 @@ public class Skydiver : Vehicle
     public class Controls
     {
         public bool button;
+        // A press that its frame ran no physics step for, kept by Update for the next step.
+        public bool pressed;
+        // Set once a physics step has taken this frame's press.
+        public bool taken;
         public float X;
         public float Y;
 
@@ -23,7 +27,11 @@ public class Skydiver : Vehicle
 
         public void Update()
         {
-            button = Input.GetButtonDown("Fire1");
+            // Fire1 counts once: in the first physics step of the frame it is pressed in, or in the
+            // next step where that frame runs none.
+            button = pressed || (Input.GetButtonDown("Fire1") && !taken);
+            taken |= button;
+            pressed = false;
             Y = -Input.GetAxis("Vertical");
             X = -Input.GetAxis("Horizontal");
 
@@ -66,6 +74,13 @@ public class Skydiver : Vehicle
     public override float EnableMinDistance()
     {
         return ShootOpenTime * 5.0f;
+    }
+
+    void Update()
+    {
+        // A press that no physics step took in this frame waits for the next step; not while paused.
+        _Controls.pressed |= Input.GetButtonDown("Fire1") && !_Controls.taken && Time.deltaTime > 0;
+        _Controls.taken = false;
     }
 
     void FixedUpdate()

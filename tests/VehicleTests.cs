@@ -25,6 +25,22 @@ public class VehicleTests
 		return Crashed();
 	}
 
+	/// <summary>
+	/// Presses Fire1 in a frame that runs no physics step, then plays a frame that runs one.
+	/// </summary>
+	static void PressBetweenSteps()
+	{
+		Time.fixedDeltaTime = 0.04f;
+		try
+		{
+			Host.Run("1 Fire1", "1");
+		}
+		finally
+		{
+			Time.fixedDeltaTime = 0.02f;
+		}
+	}
+
 	[Fact]
 	public void MicroPlaneTakesOffAndClimbsOnTheStick()
 	{
@@ -84,6 +100,9 @@ public class VehicleTests
 		Assert.Equal(door.y, diver.transform.position.y);
 		Host.Run("1 Fire1", "199");
 		Assert.True(diver.transform.position.y < 250);
+		// Fire1 on the pause screen resumes and leaves the chute closed.
+		Host.Run("1 Menu", "5", "1 Fire1", "5");
+		Assert.False(diver.GetComponent<Skydiver>().Rig.activeSelf);
 		Host.Run("1 Fire1");
 		Assert.True(diver.GetComponent<Skydiver>().Rig.activeSelf);
 		Host.Run("200");
@@ -95,6 +114,11 @@ public class VehicleTests
 		Host.Play("Skydive1A");
 		Host.Run("1 Fire1", "10", "1 Fire1", "2500");
 		Assert.True(Crashed());
+
+		diver = Host.Play("Skydive1A");
+		PressBetweenSteps();
+		Host.Run("10");
+		Assert.True(diver.transform.position.y < door.y);
 	}
 
 	[Fact]
@@ -121,6 +145,10 @@ public class VehicleTests
 		Assert.True(Host.Find<GameManager>().IsGameFinished());
 		Assert.True(sailer.transform.position.y > 10);
 		Assert.False(Host.Shows("Crashed!"));
+
+		Host.Play("Skydive1B");
+		PressBetweenSteps();
+		Assert.True(Host.Find<SplineFollower>().enabled);
 	}
 
 	/// <summary>
