@@ -95,6 +95,7 @@ public class RingManager : MonoBehaviour
 				{
 					ring.Kill();
 					nextRing++;
+					RingsCollected++;
 					
 					_soundMan.PlayOneShot(SoundEffectManager.eSoundEffect.Collect);
 					
@@ -120,9 +121,10 @@ public class RingManager : MonoBehaviour
 			if (!RingsComplete)
 				transform.GetChild(nextRing).GetComponent<Ring>().Select();
 
-			// The marker previews the ring after the current one and hides on the last.
+			// The marker previews the ring after the current one and hides on the last and once all
+			// are collected.
 			int Marker = nextRing+1;
-			if (Marker < transform.childCount)
+			if (Marker < transform.childCount && !RingsComplete)
 			{
 				if (_RingMarker)
 				{

@@ -85,6 +85,7 @@ public class LevelTests
 
 		MoveTo(player, Ring(0).position, 20);
 		Assert.False(Ring(0).gameObject.activeSelf);
+		Assert.Equal(1, Host.Find<RingManager>().GetNumRingsCollected());
 		Assert.True(Ring(1).gameObject.activeSelf);
 		MoveTo(player, new Vector3(0, 2, 800), 5);
 		Assert.False(Host.Find<GameManager>().IsGameFinished());
