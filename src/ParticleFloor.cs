@@ -28,6 +28,7 @@ public class ParticleFloor : MonoBehaviour
     {
         myMesh = new Mesh();
         GenerateFloor();
+        GetComponent<MeshFilter>().mesh = myMesh;
     }
 
     void GenerateFloor()
