@@ -162,7 +162,7 @@ public class Parasaler : Vehicle
 			// air rest 2
             float sqrvelo = gripVelocity.magnitude;
 			float dragMag = -0.15f * sqrvelo;
-			Mathf.Clamp(dragMag,-100,0);
+			dragMag = Mathf.Clamp(dragMag,-100,0);
 			Vector3 drag = dragMag*rigidbody.velocity.normalized;
 			rigidbody.AddForceAtPosition(drag,rigidbody.worldCenterOfMass+transform.up*3);
 			
