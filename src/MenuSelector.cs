@@ -78,7 +78,7 @@ public class MenuSelector : MonoBehaviour
 			{
 				if (!gate)
 				{
-					_currentItem -= rowBase;
+					_currentItem += rowBase;
 				}
 				gate = true;
 			}
@@ -86,7 +86,7 @@ public class MenuSelector : MonoBehaviour
 			{
 				if (!gate)
 				{
-					_currentItem += rowBase;
+					_currentItem -= rowBase;
 				}
 				gate = true;
 			}

@@ -52,7 +52,7 @@ public class FrontEndTests
 		Host.Push("Vertical", 1);
 		Assert.Equal(8, menu.GetCurrentSelection());
 		menu.SwapXY = true;
-		Host.Push("Horizontal", -1);
+		Host.Push("Horizontal", 1);
 		Assert.Equal(2, menu.GetCurrentSelection());
 		Host.Push("Vertical", -1);
 		Assert.Equal(3, menu.GetCurrentSelection());
