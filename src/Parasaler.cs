@@ -362,6 +362,7 @@ public class Parasaler : Vehicle
 				// outside it fails.
 				if (Land.IsLanded(rigidbody.position))
 				{
+					Dead = true;
 					FindObjectOfType<GameManager>().EventComplete(3);
 				}
 				else

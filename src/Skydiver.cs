@@ -391,10 +391,11 @@ public class Skydiver : Vehicle
 
                     LandingZone zone = FindObjectOfType<LandingZone>();
 
-                    // Checked every physics step while landed, so the complete or failed event
-                    // fires repeatedly.
+                    // Checked on the first physics step landed; either outcome ends the diver's
+                    // updates.
                     if (zone.IsLanded(r.position))
                     {
+                        Dead = true;
                         FindObjectOfType<GameManager>().EventComplete(3.0f); 
                     }
                     else
