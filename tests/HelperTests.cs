@@ -100,9 +100,10 @@ public class HelperTests
 		Assert.Equal(new Vector3(4.8f, 0, 4.8f).ToString(), mesh.vertices[mesh.vertices.Length - 1].ToString());
 		Assert.Equal(mesh.vertices[0].ToString(), mesh.vertices[2].ToString());
 		Assert.True(Host.Find<ParticleFloor>().GetComponent<MeshRenderer>().enabled);
-		Host.Find<ParticleFloor>()._PointRes = 10;
-		Host.Find<ParticleFloor>().Generate();
-		Assert.Equal(10 * 10 * 3, Host.Find<ParticleFloor>().GetComponent<MeshFilter>().mesh.vertices.Length);
+		ParticleFloor floor = Host.Find<ParticleFloor>();
+		floor._PointRes = 10;
+		floor.Generate();
+		Assert.Equal(10 * 10 * 3, floor.GetComponent<MeshFilter>().mesh.vertices.Length);
 	}
 
 	[Fact]

@@ -26,19 +26,27 @@ public class VehicleTests
 	}
 
 	/// <summary>
-	/// Presses Fire1 in a frame that runs no physics step, then plays a frame that runs one.
+	/// Plays the script lines with physics steps of the given length, then puts back 0.02 s.
 	/// </summary>
-	static void PressBetweenSteps()
+	static void RunWithStep(float step, params string[] lines)
 	{
-		Time.fixedDeltaTime = 0.04f;
+		Time.fixedDeltaTime = step;
 		try
 		{
-			Host.Run("1 Fire1", "1");
+			Host.Run(lines);
 		}
 		finally
 		{
 			Time.fixedDeltaTime = 0.02f;
 		}
+	}
+
+	/// <summary>
+	/// Presses Fire1 in a frame that runs no physics step, then plays a frame that runs one.
+	/// </summary>
+	static void PressBetweenSteps()
+	{
+		RunWithStep(0.04f, "1 Fire1", "1");
 	}
 
 	[Fact]
@@ -157,15 +165,7 @@ public class VehicleTests
 	static float AISpeed(float step)
 	{
 		Host.Play("Micro1B");
-		Time.fixedDeltaTime = step;
-		try
-		{
-			Host.Run("100");
-		}
-		finally
-		{
-			Time.fixedDeltaTime = 0.02f;
-		}
+		RunWithStep(step, "100");
 		return Host.Find<AirPlane>().GetComponent<Rigidbody>().velocity.magnitude;
 	}
 
