@@ -13,8 +13,8 @@ public class AirPlane : MonoBehaviour
 		public void Update()
 		{
 			thrust = Input.GetAxis("Fire1");
-			Y = 0f - Input.GetAxis("Vertical");
-			X = 0f - Input.GetAxis("Horizontal");
+			Y = -Input.GetAxis("Vertical");
+			X = -Input.GetAxis("Horizontal");
 		}
 	}
 
@@ -31,53 +31,53 @@ public class AirPlane : MonoBehaviour
 	{
 		_Controls.Update();
 		// When a PlaneAI is attached, its input overrides the stick values read just above.
-		if ((bool)_AI)
+		if (_AI)
 		{
 			_Controls.thrust = _AI.UpdateInput().thrust;
 			_Controls.X = _AI.UpdateInput().X;
 			_Controls.Y = _AI.UpdateInput().Y;
 		}
-		Rigidbody component = GetComponent<Rigidbody>();
+		Rigidbody body = GetComponent<Rigidbody>();
 		// Forward speed scaled so 40 units/s reaches 1; clamped to 0.1..1 then squared, so control
 		// authority ranges 0.01..1 (e.g. 20 units/s gives 0.5, squared 0.25).
-		float num = Vector3.Dot(component.velocity, base.transform.forward) * 0.025f;
-		num = Mathf.Clamp(num, 0.1f, 1f);
-		num *= num;
-		float num2 = _Controls.thrust * 10f;
-		float num3 = _Controls.Y * 4f * num;
-		float num4 = _Controls.X * 8f * num;
+		float speedfactor = Vector3.Dot(body.velocity, transform.forward) * 0.025f;
+		speedfactor = Mathf.Clamp(speedfactor, 0.1f, 1f);
+		speedfactor *= speedfactor;
+		float thrustforce = _Controls.thrust * 10f;
+		float pitchforce = _Controls.Y * 4f * speedfactor;
+		float rollforce = _Controls.X * 8f * speedfactor;
 		// Thrust fades linearly with total speed: full at rest, zero at 100 units/s, and reverses
 		// above that.
-		num2 *= (100f - component.velocity.magnitude) / 100f;
-		Vector3 force = base.transform.forward * num2;
-		component.AddForce(force);
+		thrustforce *= (100f - body.velocity.magnitude) / 100f;
+		Vector3 thrust = transform.forward * thrustforce;
+		body.AddForce(thrust);
 		// Negative pitch input is halved, so pitching one way is weaker than the other.
-		if (num3 < 0f)
+		if (pitchforce < 0f)
 		{
-			num3 *= 0.5f;
+			pitchforce *= 0.5f;
 		}
 		// Pitch force is applied 5 units behind the centre, so it turns the nose as well as
 		// pushing.
-		component.AddForceAtPosition((0f - num3) * base.transform.up, component.transform.position - 5f * base.transform.forward);
-		component.AddTorque(base.transform.forward * num4);
-		Vector3 force2 = -0.21f * base.transform.right * Vector3.Dot(base.transform.right, component.velocity);
-		component.AddForceAtPosition(force2, component.transform.position - 5f * base.transform.forward);
-		Vector3 force3 = -0.21f * base.transform.up * Vector3.Dot(base.transform.up, component.velocity);
-		component.AddForceAtPosition(force3, component.transform.position - 5f * base.transform.forward);
+		body.AddForceAtPosition(-pitchforce * transform.up, body.transform.position - 5f * transform.forward);
+		body.AddTorque(transform.forward * rollforce);
+		Vector3 rollDamping = -0.21f * transform.right * Vector3.Dot(transform.right, body.velocity);
+		body.AddForceAtPosition(rollDamping, body.transform.position - 5f * transform.forward);
+		Vector3 brakeForce = -0.21f * transform.up * Vector3.Dot(transform.up, body.velocity);
+		body.AddForceAtPosition(brakeForce, body.transform.position - 5f * transform.forward);
 		// Lift grows with forward speed, minus the pitch term, and is kept within 0..10 so it
 		// never pushes down.
-		float num5 = 0.25f * Vector3.Dot(base.transform.forward, component.velocity);
-		num5 -= num3;
-		num5 = Mathf.Clamp(num5, 0f, 10f);
-		component.AddForce(num5 * base.transform.up);
-		Vector3 force4 = -1.5f * base.transform.up * Vector3.Dot(component.velocity, base.transform.up);
-		component.AddForce(force4);
-		Vector3 force5 = -0.8f * base.transform.right * Vector3.Dot(component.velocity, base.transform.right);
-		component.AddForceAtPosition(force5, base.transform.position + base.transform.up);
-		component.AddTorque((-component.angularVelocity) * 1.75f);
-		component.AddForce((-component.velocity) * 0.0001f);
+		float liftforce = 0.25f * Vector3.Dot(transform.forward, body.velocity);
+		liftforce -= pitchforce;
+		liftforce = Mathf.Clamp(liftforce, 0f, 10f);
+		body.AddForce(liftforce * transform.up);
+		Vector3 forceonup = -1.5f * transform.up * Vector3.Dot(body.velocity, transform.up);
+		body.AddForce(forceonup);
+		Vector3 sideForce = -0.8f * transform.right * Vector3.Dot(body.velocity, transform.right);
+		body.AddForceAtPosition(sideForce, transform.position + transform.up);
+		body.AddTorque((-body.angularVelocity) * 1.75f);
+		body.AddForce((-body.velocity) * 0.0001f);
 		// Damping on top of the torque above keeps spin from building up step to step.
-		component.angularVelocity *= 0.95f;
+		body.angularVelocity *= 0.95f;
 	}
 
 	/// <summary>
@@ -85,29 +85,29 @@ public class AirPlane : MonoBehaviour
 	/// </summary>
 	private void UpdateWheels(int wheel)
 	{
-		Vector3 vector = base.transform.position + -0.6f * -base.transform.forward;
-		Vector3 vector2 = base.transform.position + 1.45f * -base.transform.up + 0.9f * -base.transform.right + -0.6f * -base.transform.forward;
+		Vector3 start = transform.position + -0.6f * -transform.forward;
+		Vector3 end = transform.position + 1.45f * -transform.up + 0.9f * -transform.right + -0.6f * -transform.forward;
 		if (wheel == 1)
 		{
-			vector2 = base.transform.position + 1.45f * -base.transform.up + -0.9f * -base.transform.right + -0.6f * -base.transform.forward;
+			end = transform.position + 1.45f * -transform.up + -0.9f * -transform.right + -0.6f * -transform.forward;
 		}
-		Vector3 vector3 = vector2 - vector;
-		RaycastHit hitInfo;
-		if (Physics.Raycast(vector, vector3, out hitInfo, vector3.magnitude))
+		Vector3 diff = end - start;
+		RaycastHit hit;
+		if (Physics.Raycast(start, diff, out hit, diff.magnitude))
 		{
 			// Spring force is 50 per unit of compression along the ray.
-			float num = (vector3.magnitude - hitInfo.distance) * 50f;
-			Rigidbody component = GetComponent<Rigidbody>();
-			float num2 = 10f * Vector3.Dot(component.GetPointVelocity(vector2), vector3.normalized);
+			float force = (diff.magnitude - hit.distance) * 50f;
+			Rigidbody body = GetComponent<Rigidbody>();
+			float linearforce = 10f * Vector3.Dot(body.GetPointVelocity(end), diff.normalized);
 			// Only velocity of one sign is damped, and by no more than the spring force, so the
 			// total never changes sign.
-			if (num2 < 0f)
+			if (linearforce < 0f)
 			{
-				num2 = Mathf.Clamp(num2, 0f - num, 0f);
-				num += num2;
+				linearforce = Mathf.Clamp(linearforce, -force, 0f);
+				force += linearforce;
 			}
-			component.AddForceAtPosition(num * base.transform.up, vector2);
+			body.AddForceAtPosition(force * transform.up, end);
 		}
-		Debug.DrawLine(vector, vector2, Color.black);
+		Debug.DrawLine(start, end, Color.black);
 	}
 }
