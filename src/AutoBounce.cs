@@ -15,6 +15,6 @@ public class AutoBounce : MonoBehaviour
 		// Swings between -bounceAngle and +bounceAngle degrees about world up; speed sets the rate
 		// in radians per second.
 		float angle = bounceAngle * Mathf.Sin(speed * Time.time);
-		base.transform.rotation = Quaternion.AngleAxis(angle, Vector3.up);
+		transform.rotation = Quaternion.AngleAxis(angle, Vector3.up);
 	}
 }

@@ -23,16 +23,16 @@ public class BoundsControl : MonoBehaviour
 		{
 			if (FlashTime > maxTime * 0.5f)
 			{
-				base.transform.GetChild(0).gameObject.SetActive(true);
+				transform.GetChild(0).gameObject.SetActive(true);
 			}
 			else
 			{
-				base.transform.GetChild(0).gameObject.SetActive(false);
+				transform.GetChild(0).gameObject.SetActive(false);
 			}
 		}
-		else if (base.transform.GetChild(0).gameObject.activeSelf)
+		else if (transform.GetChild(0).gameObject.activeSelf)
 		{
-			base.transform.GetChild(0).gameObject.SetActive(false);
+			transform.GetChild(0).gameObject.SetActive(false);
 		}
 		// The timer keeps running when not out of bounds, so the blink phase carries on.
 		FlashTime += Time.deltaTime;

@@ -13,27 +13,27 @@ public class CamFlare : MonoBehaviour
 	private void Start()
 	{
 		_meshRenderer = GetComponent<MeshRenderer>();
-		_origScale = base.transform.localScale;
+		_origScale = transform.localScale;
 	}
 
 	private void Update()
 	{
-		Vector3 vector = Camera.main.transform.position - base.transform.position;
+		Vector3 toCamera = Camera.main.transform.position - transform.position;
 		// Player-layer colliders are ignored, so the plane itself does not hide the flare.
 		int mask = ~(1 << LayerMask.NameToLayer("Player"));
-		bool flag = !Physics.Raycast(base.transform.position, vector.normalized, vector.magnitude, mask);
-		Vector3 vector2 = vector;
-		if (base.transform.parent != null)
+		bool visible = !Physics.Raycast(transform.position, toCamera.normalized, toCamera.magnitude, mask);
+		Vector3 facing = toCamera;
+		if (transform.parent != null)
 		{
-			vector2 = base.transform.parent.forward;
+			facing = transform.parent.forward;
 		}
 		// With a parent, the flare is hidden when the camera is behind the parent's forward
 		// direction.
-		if (Vector3.Dot(vector2, vector) < 0f)
+		if (Vector3.Dot(facing, toCamera) < 0f)
 		{
-			flag = false;
+			visible = false;
 		}
-		if (flag)
+		if (visible)
 		{
 			scaleFacter += Time.deltaTime * flashSpeed;
 			_meshRenderer.enabled = true;
@@ -49,6 +49,6 @@ public class CamFlare : MonoBehaviour
 			}
 		}
 		scaleFacter = Mathf.Clamp01(scaleFacter);
-		base.transform.localScale = _origScale * scaleFacter;
+		transform.localScale = _origScale * scaleFacter;
 	}
 }

@@ -9,7 +9,7 @@ public class CameraWindSound : MonoBehaviour
 	private void Start()
 	{
 		_sound = GetComponent<AudioSource>();
-		PrevPos = base.transform.position;
+		PrevPos = transform.position;
 	}
 
 	private void Update()
@@ -28,10 +28,10 @@ public class CameraWindSound : MonoBehaviour
 		{
 			_sound.UnPause();
 		}
-		Vector3 vector = base.transform.position - PrevPos;
-		vector /= Time.deltaTime;
+		Vector3 velocity = transform.position - PrevPos;
+		velocity /= Time.deltaTime;
 		// Volume eases toward camera speed times 0.01, so 100 units/s aims for full volume.
-		_sound.volume = Mathf.Lerp(_sound.volume, vector.magnitude * 0.01f, 0.1f);
-		PrevPos = base.transform.position;
+		_sound.volume = Mathf.Lerp(_sound.volume, velocity.magnitude * 0.01f, 0.1f);
+		PrevPos = transform.position;
 	}
 }

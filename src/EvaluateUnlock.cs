@@ -5,57 +5,57 @@ public class EvaluateUnlock : MonoBehaviour
 {
 	private void Start()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
+		int unlock1 = 0;
+		int unlock2 = 0;
+		int unlock3 = 0;
+		int credits = 0;
 		int totalPoints = GameManager.GetTotalPoints();
 		// Points thresholds: more than 14, 34 and 49 unlock levels 1 to 3, and more than 80
 		// unlocks the credits.
 		if (totalPoints > 14)
 		{
-			num = 1;
+			unlock1 = 1;
 		}
 		if (totalPoints > 34)
 		{
-			num2 = 1;
+			unlock2 = 1;
 		}
 		if (totalPoints > 49)
 		{
-			num3 = 1;
+			unlock3 = 1;
 		}
 		if (totalPoints > 80)
 		{
-			num4 = 1;
+			credits = 1;
 		}
-		bool flag = false;
-		if (ShowUnlockedLevel.PrevUnlockedL1 != num)
+		bool newUnlock = false;
+		if (ShowUnlockedLevel.PrevUnlockedL1 != unlock1)
 		{
-			flag = true;
+			newUnlock = true;
 		}
-		if (ShowUnlockedLevel.PrevUnlockedL2 != num2)
+		if (ShowUnlockedLevel.PrevUnlockedL2 != unlock2)
 		{
-			flag = true;
+			newUnlock = true;
 		}
-		if (ShowUnlockedLevel.PrevUnlockedL3 != num3)
+		if (ShowUnlockedLevel.PrevUnlockedL3 != unlock3)
 		{
-			flag = true;
+			newUnlock = true;
 		}
-		bool flag2 = false;
-		if (ShowUnlockedLevel.PrevCredits != num4)
+		bool newCredits = false;
+		if (ShowUnlockedLevel.PrevCredits != credits)
 		{
 			// A credits change takes priority over any level change, so only the credits scene
 			// loads.
-			flag2 = true;
-			flag = false;
+			newCredits = true;
+			newUnlock = false;
 		}
-		if (flag2)
+		if (newCredits)
 		{
 			// Only the credits flag is stored here; the level flags stay as they were.
 			ShowUnlockedLevel.PrevCredits = 1;
 			SceneManager.LoadScene("Credits");
 		}
-		else if (flag)
+		else if (newUnlock)
 		{
 			Debug.Log("attempting unlock screen:" + ShowUnlockedLevel.PrevUnlockedL1);
 			SceneManager.LoadScene("UnlockScreen");

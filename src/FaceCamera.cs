@@ -9,16 +9,16 @@ public class FaceCamera : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		Vector3 vector = base.transform.position - Camera.main.transform.position;
-		base.transform.rotation = Quaternion.LookRotation(vector.normalized, Vector3.up);
+		Vector3 fromCamera = transform.position - Camera.main.transform.position;
+		transform.rotation = Quaternion.LookRotation(fromCamera.normalized, Vector3.up);
 	}
 
 	private void Update()
 	{
 		if (RTUpdate)
 		{
-			Vector3 vector = base.transform.position - Camera.main.transform.position;
-			base.transform.rotation = Quaternion.LookRotation(vector.normalized, Vector3.up);
+			Vector3 fromCamera = transform.position - Camera.main.transform.position;
+			transform.rotation = Quaternion.LookRotation(fromCamera.normalized, Vector3.up);
 		}
 	}
 }

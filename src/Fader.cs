@@ -14,18 +14,18 @@ public class Fader : MonoBehaviour
 		// Any amount of zero or less deactivates the object; alpha is clamped to 0..1.
 		if (amount > 0f)
 		{
-			base.gameObject.SetActive(true);
+			gameObject.SetActive(true);
 		}
 		else
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
-		Color black = Color.black;
-		black.a = Mathf.Clamp01(amount);
+		Color col = Color.black;
+		col.a = Mathf.Clamp01(amount);
 		// mat is set in Start, so calls made before Start only toggle the object.
-		if ((bool)mat)
+		if (mat)
 		{
-			mat.SetColor("_LightColour0", black);
+			mat.SetColor("_LightColour0", col);
 		}
 	}
 }
