@@ -113,8 +113,8 @@ public class MicroPlane : Vehicle
 
 		//pitch force
 		float pitchforce = _Controls.Y * 0.8f * 4f * speedfactor;//* 0.8f	 = input scale
-		//yaw??? force
-		float yawforce = _Controls.X * 10f * speedfactor;
+		//roll force
+		float rollforce = _Controls.X * 10f * speedfactor;
 
 		float maxvelmagnitude = 30f;
 
@@ -135,15 +135,15 @@ public class MicroPlane : Vehicle
 		// torque.
 		body.AddForceAtPosition(-transform.up * pitchforce, body.transform.position - 5 * transform.forward);
 
-		body.AddTorque(transform.forward * yawforce);
+		body.AddTorque(transform.forward * rollforce);
 
-		Vector3 rollForce = -1.5f * transform.right * Vector3.Dot(transform.right, body.velocity);//since when turning roll is appled to the body, this helps dampen that roll
+		Vector3 rollDamping = -1.5f * transform.right * Vector3.Dot(transform.right, body.velocity);//since when turning roll is appled to the body, this helps dampen that roll
 
-		body.AddForceAtPosition(rollForce, body.transform.position + 5 * transform.up - 5 * transform.forward);
+		body.AddForceAtPosition(rollDamping, body.transform.position + 5 * transform.up - 5 * transform.forward);
 
-		Vector3 breakForce = -0.21f * transform.up * Vector3.Dot(transform.up, body.velocity);//simulates air breaks / flaps opening (immitates the effect of flaps)
+		Vector3 brakeForce = -0.21f * transform.up * Vector3.Dot(transform.up, body.velocity);//simulates air breaks / flaps opening (immitates the effect of flaps)
 
-		body.AddForceAtPosition(breakForce, body.transform.position - 5 * transform.forward);
+		body.AddForceAtPosition(brakeForce, body.transform.position - 5 * transform.forward);
 
 		// Lift is half the forward speed minus pitch, kept within 0..10. At 20 forward with no
 		// pitch it reaches the cap. It never pushes down.
@@ -182,9 +182,9 @@ public class MicroPlane : Vehicle
 		// axis is removed. Past 70 degrees the rotation is snapped back to exactly 70 degrees,
 		// keeping heading.
 		float angle = Mathf.Acos(upvector.y);
-		float minangle = 70f * Mathf.Deg2Rad;
-		float maxangle = 60f * Mathf.Deg2Rad;
-		if (angle > maxangle)
+		float maxangle = 70f * Mathf.Deg2Rad;
+		float minangle = 60f * Mathf.Deg2Rad;
+		if (angle > minangle)
 		{
 			Vector3 rotaxis = body.angularVelocity;
 			Vector3 backwardsdir = Vector3.Cross(Vector3.up, upvector);
@@ -195,14 +195,14 @@ public class MicroPlane : Vehicle
 				body.angularVelocity -= (rotspeed * backwardsdir * 0.1f);
 			}
 		}
-		if (angle > minangle)
+		if (angle > maxangle)
 		{
 			Vector3 flatupvector = upvector - Vector3.Dot(upvector, Vector3.up) * Vector3.up;
 			// Nonzero here, since a tilt above 70 degrees leaves a horizontal part of at least sin
 			// 70.
 			flatupvector.Normalize();
-			float sinangle = Mathf.Sin(minangle);
-			float cosangle = Mathf.Cos(minangle);
+			float sinangle = Mathf.Sin(maxangle);
+			float cosangle = Mathf.Cos(maxangle);
 			Vector3 lockupvector = flatupvector * sinangle + cosangle * Vector3.up;
 			Vector3 flatforward = Vector3.Cross(lockupvector, transform.forward);
 			flatforward.Normalize();

@@ -78,10 +78,10 @@ public class MiniChopper : Vehicle
 
 		//pitch force
 		float pitchforce = _Controls.Y * 4f;
-		//yaw??? force
-		float yawforce = _Controls.X * 4f;
+		//roll force
+		float rollforce = _Controls.X * 4f;
 
-		float rollforce = _Controls.X2 * 3f;
+		float yawforce = _Controls.X2 * 3f;
 
 		// Thrust scales down to zero at speed 100. Above that the factor turns negative and thrust
 		// reverses.
@@ -93,12 +93,12 @@ public class MiniChopper : Vehicle
 
 		body.AddTorque(-transform.right * pitchforce*4f);
 
-		body.AddTorque(-transform.up * rollforce*10f);
+		body.AddTorque(-transform.up * yawforce*10f);
 
-		body.AddTorque(transform.forward * yawforce *2.0f);
+		body.AddTorque(transform.forward * rollforce *2.0f);
 		
-		Vector3 rollForce = -0.5f*transform.right * Vector3.Dot(transform.right, body.velocity);//since when turning roll is appled to the body, this helps dampen that roll
-		body.AddForceAtPosition(rollForce, thrustpoint - 1.0f * transform.forward);
+		Vector3 rollDamping = -0.5f*transform.right * Vector3.Dot(transform.right, body.velocity);//since when turning roll is appled to the body, this helps dampen that roll
+		body.AddForceAtPosition(rollDamping, thrustpoint - 1.0f * transform.forward);
 
 		float dampVertical = Vector3.Dot(body.velocity, transform.up);
 		Vector3 antiVertical = -0.75f * transform.up * dampVertical;
@@ -124,9 +124,9 @@ public class MiniChopper : Vehicle
 		// Same tilt limit as the plane: spin damped past 60 degrees, rotation snapped back to 70.
 		Vector3 upvector = transform.up;
 		float angle = Mathf.Acos(upvector.y);
-		float minangle = 70f * Mathf.Deg2Rad;
-		float maxangle = 60f * Mathf.Deg2Rad;
-		if (angle > maxangle)
+		float maxangle = 70f * Mathf.Deg2Rad;
+		float minangle = 60f * Mathf.Deg2Rad;
+		if (angle > minangle)
 		{
 			Vector3 rotaxis = body.angularVelocity;
 			Vector3 backwardsdir = Vector3.Cross(Vector3.up, upvector);
@@ -137,12 +137,12 @@ public class MiniChopper : Vehicle
 				body.angularVelocity -= (rotspeed * backwardsdir * 0.1f);
 			}
 		}
-		if (angle > minangle)
+		if (angle > maxangle)
 		{
 			Vector3 flatupvector = upvector - Vector3.Dot(upvector, Vector3.up) * Vector3.up;
 			flatupvector.Normalize();
-			float sinangle = Mathf.Sin(minangle);
-			float cosangle = Mathf.Cos(minangle);
+			float sinangle = Mathf.Sin(maxangle);
+			float cosangle = Mathf.Cos(maxangle);
 			Vector3 lockupvector = flatupvector * sinangle + cosangle * Vector3.up;
 			Vector3 flatforward = Vector3.Cross(lockupvector, transform.forward);
 			flatforward.Normalize();
