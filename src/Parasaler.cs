@@ -160,8 +160,8 @@ public class Parasaler : Vehicle
 			rigidbody.AddForceAtPosition(liftNormal,rigidbody.worldCenterOfMass+transform.up*2); 
 			
 			// air rest 2
-            float sqrvelo = gripVelocity.magnitude;
-			float dragMag = -0.15f * sqrvelo;
+            float gripSpeed = gripVelocity.magnitude;
+			float dragMag = -0.15f * gripSpeed;
 			dragMag = Mathf.Clamp(dragMag,-100,0);
 			Vector3 drag = dragMag*rigidbody.velocity.normalized;
 			rigidbody.AddForceAtPosition(drag,rigidbody.worldCenterOfMass+transform.up*3);
@@ -171,9 +171,9 @@ public class Parasaler : Vehicle
 			rigidbody.AddForceAtPosition(slideDrag, rigidbody.worldCenterOfMass+transform.up*2);
 			
 			
-			float throttle = 5.0f* _Controls.Y;
+			float forwardTurn = 5.0f* _Controls.Y;
 			
-			rigidbody.AddTorque(-transform.right*throttle*4);		
+			rigidbody.AddTorque(-transform.right*forwardTurn*4);		
 			
 			rigidbody.AddTorque(-transform.up*yaw*2);
 			
@@ -211,11 +211,11 @@ public class Parasaler : Vehicle
 			// Tilt is the angle between local up and world up; from 60 degrees on, spin that tilts
 			// further is damped by 10% per step.
 			Vector3 c_Up = transform.up;
-			float PrevAngle = Mathf.Acos(c_Up.y);
+			float TiltAngle = Mathf.Acos(c_Up.y);
 			float MaxAngle = 70 * Mathf.Deg2Rad;
 			float MinAngle = 60 * Mathf.Deg2Rad;
 			
-			if (PrevAngle > MinAngle)
+			if (TiltAngle > MinAngle)
 			{
 				Vector3 angularVelocity = rigidbody.angularVelocity;
 				Vector3 crossUp = Vector3.up;
@@ -232,7 +232,7 @@ public class Parasaler : Vehicle
 			
 			// Past 70 degrees the rotation is snapped back to exactly 70 degrees of tilt, keeping
 			// the current heading.
-			if (PrevAngle > MaxAngle)
+			if (TiltAngle > MaxAngle)
 			{
 				Vector3 UpAxis = c_Up - Vector3.Dot(c_Up,Vector3.up)*Vector3.up;
 				UpAxis.Normalize();
