@@ -57,7 +57,7 @@ public class ParticleFloor : MonoBehaviour
 
                 // Scales cell spacing so the grid spans about galaxySize units; with 10 and 50
                 // each step is 0.2.
-                center *= galaxySize / (float)_PointRes;
+                center *= galaxySize / _PointRes;
 
                 float size = 1.73f * starSize;
                 
