@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Stored grade per level: 0 none, 1 C, 2 B, 3 A.
 	/// </summary>
-	private static int[] Scores = new int[27];
+	private static int[] Scores = new int[(int)GameLevel.NumLevels];
 
 	private float _GameStartTime;
 	private float _GameEndTime;

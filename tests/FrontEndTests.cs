@@ -239,7 +239,7 @@ public class FrontEndTests
 		Assert.Equal(1, PlayerPrefs.GetInt("PrevUnlockedL1"));
 
 		string all = "";
-		for (int i = 0; i < 27; i++)
+		for (int i = 0; i < (int)GameManager.GameLevel.NumLevels; i++)
 		{
 			all += " Score" + i + "=3";
 		}
