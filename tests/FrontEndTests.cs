@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs J1 to J13: the menus and progress, driven through the example's scenes.
+/// The menus and progress, driven through the example's scenes.
 /// </summary>
 public class FrontEndTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs J26 to J31: the look and sound helpers where the example's scenes place them.
+/// The look and sound helpers where the example's scenes place them.
 /// </summary>
 public class HelperTests
 {

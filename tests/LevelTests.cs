@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs J14 to J20: a level from intro to results, started from the first world's level select.
+/// A level from intro to results, started from the first world's level select.
 /// </summary>
 public class LevelTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs J21 to J25: the vehicles fly on the stand-in's physics, with controller input.
+/// The vehicles fly on the stand-in's physics, with controller input.
 /// </summary>
 public class VehicleTests
 {
