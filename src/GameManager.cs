@@ -592,11 +592,11 @@ public class GameManager : MonoBehaviour
 				{
 					// Returns to the scene that launched this level, or MainMenu when there is
 					// none.
-					string mainMenu = FrontendManager.GetLastLevel();
+					string lastLevel = FrontendManager.GetLastLevel();
 					FollowCam._sCamScale = 1.0f;
-					if (mainMenu != null)
+					if (lastLevel != null)
 					{
-						SceneManager.LoadScene(mainMenu);
+						SceneManager.LoadScene(lastLevel);
 					}
 					else
 					{

@@ -223,7 +223,7 @@ public class RingManager : MonoBehaviour
 	{
 		for (int i = 0; i <  transform.childCount; i++)
 		{
-			Transform previous = transform.GetChild(i);
+			Transform current = transform.GetChild(i);
 			
 			int NextIndex = (i+1) % transform.childCount;
 			Transform next = transform.GetChild(NextIndex);
@@ -238,15 +238,15 @@ public class RingManager : MonoBehaviour
 			
 			if (NextIndex == 0)
 			{
-				Forward = (previous.position - prev.position).normalized;
+				Forward = (current.position - prev.position).normalized;
 			}
 
 			if (n == transform.childCount-1)
 			{
-				Forward = (next.position - previous.position).normalized;
+				Forward = (next.position - current.position).normalized;
 			}
 			
-			previous.rotation = Quaternion.LookRotation(Forward);
+			current.rotation = Quaternion.LookRotation(Forward);
 		}
 	}
 	
@@ -254,11 +254,11 @@ public class RingManager : MonoBehaviour
 	{
 		for (int i = 0; i <  transform.childCount; i++)
 		{
-			Transform previous = transform.GetChild(i);
+			Transform current = transform.GetChild(i);
 			int NextIndex = (i+1) % transform.childCount;
 			Transform next = transform.GetChild(NextIndex);
 			
-			Gizmos.DrawLine(previous.position,next.position);
+			Gizmos.DrawLine(current.position,next.position);
 		}
 	}
 }
